@@ -89,10 +89,12 @@ public static class Program
     {
         built = true;
         // A tree 30 units ahead of the rider, two beside the track.
-        new GameObject().AddComponent<Terrain>().terrainData = new TerrainData
+        Terrain terrain = new GameObject().AddComponent<Terrain>();
+        terrain.transform.position = new Vector3(400, 0, 400);
+        terrain.terrainData = new TerrainData
         {
             size = new Vector3(1000, 100, 1000),
-            treeInstances = new[] { Tree(0.5f, 0.53f), Tree(0.49f, 0.56f), Tree(0.51f, 0.6f) }
+            treeInstances = new[] { Tree(0.1f, 0.13f), Tree(0.09f, 0.16f), Tree(0.11f, 0.2f) }
         };
         // Top at y = 0, ending 100 units ahead.
         ground = Box(new Vector3(500, -0.5f, 500), new Vector3(1000, 1, 200));

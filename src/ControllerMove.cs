@@ -63,10 +63,9 @@ public class ControllerMove : MonoBehaviour
             // (4)木の位置情報は0-1で保存されているので実際のスケールに
             TreeInstance instt = inst;
             // Tree positions are stored normalised to 0..1 over the terrain, so each axis is
-            // scaled by terrain size; 0.5 on a 1000-wide terrain gives 500. The terrain's own
-            // world offset is not added.
+            // scaled by terrain size; 0.5 on a 1000-wide terrain gives 500.
             Vector3 siz = new Vector3(instt.position.x * aX, instt.position.y * aY, instt.position.z * aZ);
-            treePos.Add(siz);
+            treePos.Add(siz + Terrain.activeTerrain.transform.position);
         }
     }
 
@@ -161,8 +160,11 @@ public class ControllerMove : MonoBehaviour
         }
         transform.RotateAround(transform.position, transform.up, hor_speed * steerFactor);
         // Scaled by frame time times 100 so the displayed number and the tree speed test share one
-        // unit; at 0.01 s frames it equals the rigidbody velocity.
-        velocity = rigidBody.velocity / (Time.deltaTime * 100);
+        // unit; at 0.01 s frames it equals the rigidbody velocity. Paused, it keeps its last value.
+        if (Time.deltaTime > 0)
+        {
+            velocity = rigidBody.velocity / (Time.deltaTime * 100);
+        }
         height = transform.position.y;
     }
 }

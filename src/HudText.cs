@@ -38,7 +38,7 @@ public class HudText : MonoBehaviour
             paused = !paused;
             text.text = string.Format("velocity: {0:#000.00}, ", ControllerMove.velocity.magnitude) +
                                 string.Format("altitude: {0:#000.00}\n", ControllerMove.height) +
-                                "Application button to " + (paused ? "unpause" : "pause" + "\n" +
+                                "Application button to " + (Time.timeScale == 0 ? "unpause" : "pause" + "\n" +
                                 "A button to boost");
         }
 

@@ -67,9 +67,7 @@ public struct Quaternion
         get
         {
             Vector3 f = this * Vector3.forward, r = this * Vector3.right, u = this * Vector3.up;
-            // Straight up or down, yaw and roll are one turn, all given to yaw.
-            bool pole = Math.Abs(f.y) > 0.99999f;
-            return new Vector3(Pitch(f), Degrees(pole ? Math.Atan2(-r.z, r.x) : Math.Atan2(f.x, f.z)), pole ? 0 : Degrees(Math.Atan2(r.y, u.y)));
+            return new Vector3(Pitch(f), Degrees(Math.Atan2(f.x, f.z)), Degrees(Math.Atan2(r.y, u.y)));
         }
     }
 

@@ -157,5 +157,6 @@ public class GameTests
         Assert.Equal(text, display.GetComponent<TextMesh>().text);
         Step("1 0 1 0 pause");
         Assert.Equal(1, Time.timeScale);
+        Near(new Vector3(0, 0, 1.5f), ControllerMove.velocity);
     }
 }
