@@ -61,11 +61,10 @@ public class ControllerMove : MonoBehaviour
         foreach (TreeInstance inst in tData.treeInstances)
         {
             // (4)木の位置情報は0-1で保存されているので実際のスケールに
-            TreeInstance instt = inst;
             // Tree positions are stored normalised to 0..1 over the terrain, so each axis is
             // scaled by terrain size; 0.5 on a 1000-wide terrain gives 500.
-            Vector3 siz = new Vector3(instt.position.x * aX, instt.position.y * aY, instt.position.z * aZ);
-            treePos.Add(siz + Terrain.activeTerrain.transform.position);
+            Vector3 localPos = new Vector3(inst.position.x * aX, inst.position.y * aY, inst.position.z * aZ);
+            treePos.Add(localPos + Terrain.activeTerrain.transform.position);
         }
     }
 
@@ -80,10 +79,10 @@ public class ControllerMove : MonoBehaviour
         float min = (transform.position - treePos[0]).magnitude;//一番近いツリー
         foreach (Vector3 tree in treePos)
         {
-            float x = (transform.position - tree).magnitude;//プレイヤーからtreeの距離
-            if (x < min)
+            float distance = (transform.position - tree).magnitude;//プレイヤーからtreeの距離
+            if (distance < min)
             {
-                min = x;
+                min = distance;
             }
         }//最後はmin値決定
         if (min <= 2.2f)
