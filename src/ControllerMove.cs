@@ -51,6 +51,7 @@ public class ControllerMove : MonoBehaviour
     {
         // (1)Terrain Dataを変数に持つ
         TerrainData tData = Terrain.activeTerrain.terrainData;
+        Vector3 terrainPos = Terrain.activeTerrain.transform.position;
 
         // (2)Terrainの横幅、縦幅、標高[m]を取得する。
         float aX = tData.size.x;
@@ -64,7 +65,7 @@ public class ControllerMove : MonoBehaviour
             // Tree positions are stored normalised to 0..1 over the terrain, so each axis is
             // scaled by terrain size; 0.5 on a 1000-wide terrain gives 500.
             Vector3 localPos = new Vector3(inst.position.x * aX, inst.position.y * aY, inst.position.z * aZ);
-            treePos.Add(localPos + Terrain.activeTerrain.transform.position);
+            treePos.Add(localPos + terrainPos);
         }
     }
 
